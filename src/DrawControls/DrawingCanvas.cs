@@ -153,8 +153,9 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             double rad2 = theta + arrowAngle;
             // When the arrow points right the barbs must be drawn back toward smaller X, hence -1.
             // Example: start (0,0), end (100,0), thickness 6 gives theta 0, maxSide 24, and barb
-            // points about (76.8, 6.2) and (76.8, -6.2).
-            int flag = endPoint.X > startPoint.X ? -1 : 1;
+            // points about (76.8, 6.2) and (76.8, -6.2). A straight up or down arrow (equal X)
+            // takes -1 too: theta is then +90° or -90°, and -1 puts the barbs back along the shaft.
+            int flag = endPoint.X >= startPoint.X ? -1 : 1;
             double x1 = endPoint.X + flag * maxSide * Math.Cos(rad1);
             double y1 = endPoint.Y + flag * maxSide * Math.Sin(rad1);
             double x2 = endPoint.X + flag * maxSide * Math.Cos(rad2);

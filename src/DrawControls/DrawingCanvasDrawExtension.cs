@@ -15,7 +15,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
         public event Action OnDrawStart, OnDrawCompleted;
 
         private DrawingCanvas _canvas;
-        private ShapeType _shapeType = ShapeType.Arrow;
+        private ShapeType _shapeType = ShapeType.Curve;
         private bool isChartPress;
         private int currentPenId;
         private bool canDraw;

@@ -58,7 +58,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls.DrawModels
             {
                 return new Point(scaleX * p.X, scaleY * p.Y);
             }).ToList();
-            var path = _canvas.GetPath(points, null, new SolidColorBrush(this.PenColor));
+            var path = _canvas.GetPath(points, Thickness, new SolidColorBrush(this.PenColor));
             this.Shapes.Add(path);
             _canvas.Children.Add(path);
         }

@@ -278,13 +278,13 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             {
                 brush = _brush;
             }
-            // Size is taken as an absolute value while the position is the start point, so the
-            // shape always extends right and down from it, whatever the drag direction.
+            // Size is taken as an absolute value and the position is the smaller X and Y, so the
+            // shape covers the box between the two points, whatever the drag direction.
             double width = Math.Abs(endPoint.X - startPoint.X);
             double height = Math.Abs(endPoint.Y - startPoint.Y);
             Rectangle rectRectangle = new Rectangle() { Stroke = brush, StrokeThickness = thickness.Value, Width = width, Height = height };
-            Canvas.SetLeft(rectRectangle, startPoint.X);
-            Canvas.SetTop(rectRectangle, startPoint.Y);
+            Canvas.SetLeft(rectRectangle, Math.Min(startPoint.X, endPoint.X));
+            Canvas.SetTop(rectRectangle, Math.Min(startPoint.Y, endPoint.Y));
             return rectRectangle;
         }
 
@@ -315,8 +315,8 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
                 Stroke = brush,
                 StrokeThickness = thickness.Value
             };
-            Canvas.SetLeft(flag, startPoint.X);
-            Canvas.SetTop(flag, startPoint.Y);
+            Canvas.SetLeft(flag, Math.Min(startPoint.X, endPoint.X));
+            Canvas.SetTop(flag, Math.Min(startPoint.Y, endPoint.Y));
             return flag;
         }
 

@@ -45,6 +45,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls.DrawModels
             {
                 _canvas.Children.Remove(p);
             });
+            Shapes.Clear();
         }
 
         /// <summary>
@@ -55,8 +56,8 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls.DrawModels
         {
             double scaleX = newSize.Width / origialSize.Width;
             double scaleY = newSize.Height / origialSize.Height;
-            // New shapes are added to Shapes without clearing it first, so callers are expected to
-            // have removed the old ones from the canvas.
+            // The old shapes leave the canvas and Shapes first, so Shapes holds only the new set.
+            Clear();
             GetShape(scaleX, scaleY).ForEach(p =>
             {
                 Shapes.Add(p);

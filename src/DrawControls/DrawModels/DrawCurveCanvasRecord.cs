@@ -47,11 +47,12 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls.DrawModels
         }
 
         /// <summary>
-        /// Draws the whole stroke as one path scaled to the current size, and adds it to Shapes
-        /// without removing earlier shapes.
+        /// Draws the whole stroke as one path scaled to the current size, in place of the earlier
+        /// shapes in Shapes.
         /// </summary>
         public override void ReDraw()
         {
+            Clear();
             double scaleX = _canvas.RenderSize.Width / origialSize.Width;
             double scaleY = _canvas.RenderSize.Height / origialSize.Height;
             var points = this.Points.Select(p =>

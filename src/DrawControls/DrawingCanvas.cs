@@ -169,12 +169,12 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             {
                 startPoint,endPoint,p1,p2,endPoint
             };
-            Polygon lines = new Polygon() { Stroke = brush, StrokeThickness = thickness.Value, StrokeLineJoin = PenLineJoin.Round, Fill = brush };
+            Polygon arrow = new Polygon() { Stroke = brush, StrokeThickness = thickness.Value, StrokeLineJoin = PenLineJoin.Round, Fill = brush };
             for (int i = 0; i < points.Length; i++)
             {
-                lines.Points.Add(points[i]);
+                arrow.Points.Add(points[i]);
             }
-            return lines;
+            return arrow;
         }
 
         /// <summary>
@@ -196,23 +196,23 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             {
                 brush = _brush;
             }
-            Line rectLine = new Line();
-            rectLine.StrokeThickness = thickness.Value;
-            rectLine.StrokeStartLineCap = PenLineCap.Round;
-            rectLine.StrokeEndLineCap = PenLineCap.Round;
+            Line line = new Line();
+            line.StrokeThickness = thickness.Value;
+            line.StrokeStartLineCap = PenLineCap.Round;
+            line.StrokeEndLineCap = PenLineCap.Round;
             if (isDash)
             {
                 // Dash lengths are multiples of the stroke thickness, so at thickness 6 this gives
                 // dashes 12 long with gaps of 12.
-                rectLine.StrokeDashArray = new DoubleCollection() { 2, 2 };
+                line.StrokeDashArray = new DoubleCollection() { 2, 2 };
             }
-            rectLine.Stroke = brush;
-            rectLine.X1 = first.X;
-            rectLine.Y1 = first.Y;
-            rectLine.X2 = last.X;
-            rectLine.Y2 = last.Y;
-            rectLine.SnapsToDevicePixels = true;
-            return rectLine;
+            line.Stroke = brush;
+            line.X1 = first.X;
+            line.Y1 = first.Y;
+            line.X2 = last.X;
+            line.Y2 = last.Y;
+            line.SnapsToDevicePixels = true;
+            return line;
         }
 
         /// <summary>
@@ -282,10 +282,10 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             // shape covers the box between the two points, whatever the drag direction.
             double width = Math.Abs(endPoint.X - startPoint.X);
             double height = Math.Abs(endPoint.Y - startPoint.Y);
-            Rectangle rectRectangle = new Rectangle() { Stroke = brush, StrokeThickness = thickness.Value, Width = width, Height = height };
-            Canvas.SetLeft(rectRectangle, Math.Min(startPoint.X, endPoint.X));
-            Canvas.SetTop(rectRectangle, Math.Min(startPoint.Y, endPoint.Y));
-            return rectRectangle;
+            Rectangle rectangle = new Rectangle() { Stroke = brush, StrokeThickness = thickness.Value, Width = width, Height = height };
+            Canvas.SetLeft(rectangle, Math.Min(startPoint.X, endPoint.X));
+            Canvas.SetTop(rectangle, Math.Min(startPoint.Y, endPoint.Y));
+            return rectangle;
         }
 
         /// <summary>
@@ -308,16 +308,16 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             }
             double width = Math.Abs(endPoint.X - startPoint.X);
             double height = Math.Abs(endPoint.Y - startPoint.Y);
-            Ellipse flag = new Ellipse()
+            Ellipse ellipse = new Ellipse()
             {
                 Width = width,
                 Height = height,
                 Stroke = brush,
                 StrokeThickness = thickness.Value
             };
-            Canvas.SetLeft(flag, Math.Min(startPoint.X, endPoint.X));
-            Canvas.SetTop(flag, Math.Min(startPoint.Y, endPoint.Y));
-            return flag;
+            Canvas.SetLeft(ellipse, Math.Min(startPoint.X, endPoint.X));
+            Canvas.SetTop(ellipse, Math.Min(startPoint.Y, endPoint.Y));
+            return ellipse;
         }
 
         /// <summary>
@@ -337,7 +337,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             {
                 brush = _brush;
             }
-            List<Line> shaps = new List<Line>();
+            List<Line> lines = new List<Line>();
             // n points give n-1 separate lines, with no closing line from last to first. Zero or
             // one point gives an empty list.
             for (int i = 1; i < points.Count; i++)
@@ -353,9 +353,9 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
                 line.Y1 = first.Y;
                 line.X2 = second.X;
                 line.Y2 = second.Y;
-                shaps.Add(line);
+                lines.Add(line);
             }
-            return shaps;
+            return lines;
         }
 
         /// <summary>

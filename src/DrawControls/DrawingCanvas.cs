@@ -148,7 +148,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             double maxSide = thickness.Value * 4;
             // Atan only returns angles between -90° and 90°, so the direction along the line is
             // lost here; flag below restores it.
-            double theta = Math.Atan(((double)endPoint.Y - startPoint.Y) / ((double)endPoint.X - startPoint.X));
+            double theta = Math.Atan((endPoint.Y - startPoint.Y) / (endPoint.X - startPoint.X));
             double rad1 = theta - arrowAngle;
             double rad2 = theta + arrowAngle;
             // When the arrow points right the barbs must be drawn back toward smaller X, hence -1.

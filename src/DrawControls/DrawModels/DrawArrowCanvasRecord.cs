@@ -15,7 +15,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls.DrawModels
         /// <summary>
         /// The angle of each arrow-head wing from the shaft, in radians.
         /// </summary>
-        private const double ArrowAngle = 0.2617993877991494;
+        private const double ArrowAngle = Math.PI / 12;
 
         public DrawArrowCanvasRecord(DrawingCanvas canvas) : base(canvas)
         {

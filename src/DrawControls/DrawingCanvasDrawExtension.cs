@@ -16,7 +16,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
 
         private DrawingCanvas _canvas;
         private ShapeType _shapeType = ShapeType.Curve;
-        private bool isChartPress;
+        private bool isPressed;
         private int currentPenId;
         private bool canDraw;
 
@@ -25,7 +25,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             _canvas = canvas;
             // Release is hooked on the preview event, so the stroke ends even when a drawn shape
             // on top of the canvas would otherwise take the release.
-            _canvas.PreviewMouseLeftButtonUp += Canvas_MouseLeftButtonUp;
+            _canvas.PreviewMouseLeftButtonUp += Canvas_PreviewMouseLeftButtonUp;
             _canvas.MouseMove += Canvas_MouseMove;
             _canvas.MouseLeftButtonDown += Canvas_MouseLeftButtonDown;
         }
@@ -39,7 +39,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             // Each press starts a new pen id one above the canvas's current highest, so every
             // stroke gets its own record and later strokes never overwrite earlier ones.
             currentPenId = _canvas.GetMaxId() + 1;
-            isChartPress = true;
+            isPressed = true;
             _startPoint = e.GetPosition(_canvas);
 
             // A freehand curve records the press point at once; every other shape waits for the
@@ -63,7 +63,7 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             {
                 // Moves with no press started here, or after the button was let go outside the
                 // canvas, are ignored.
-                if (!isChartPress || e.LeftButton != MouseButtonState.Pressed)
+                if (!isPressed || e.LeftButton != MouseButtonState.Pressed)
                 {
                     return;
                 }
@@ -168,14 +168,14 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
             }
         }
 
-        private void Canvas_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void Canvas_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             if (!canDraw)
                 return;
 
             // Ending the press stops later moves from drawing into this pen id until the next
             // press starts a new one.
-            isChartPress = false;
+            isPressed = false;
             OnDrawCompleted?.Invoke();
         }
 

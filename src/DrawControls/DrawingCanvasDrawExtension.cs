@@ -87,48 +87,48 @@ namespace K12SmartLessonForPad.WPF.Controls.DrawControls
                         break;
                     case ShapeType.Triangle:
                         var location2 = GetLocationPoint(_startPoint, endPoint);
-                        var tRecord = _canvas.GetRecord(currentPenId, ShapeType.Triangle) as DrawTriangleCanvasRecord;
-                        if (tRecord == null)
+                        var triangleRecord = _canvas.GetRecord(currentPenId, ShapeType.Triangle) as DrawTriangleCanvasRecord;
+                        if (triangleRecord == null)
                         {
                             return;
                         }
-                        tRecord.Draw(location2.Item1, location2.Item2);
+                        triangleRecord.Draw(location2.Item1, location2.Item2);
                         break;
                     case ShapeType.RightTriangle:
                         var location3 = GetLocationPoint(_startPoint, endPoint);
-                        var rtRecord = _canvas.GetRecord(currentPenId, ShapeType.RightTriangle) as DrawRightTriangleCanvasRecord;
-                        if (rtRecord == null)
+                        var rightTriangleRecord = _canvas.GetRecord(currentPenId, ShapeType.RightTriangle) as DrawRightTriangleCanvasRecord;
+                        if (rightTriangleRecord == null)
                         {
                             return;
                         }
-                        rtRecord.Draw(location3.Item1, location3.Item2);
+                        rightTriangleRecord.Draw(location3.Item1, location3.Item2);
                         break;
                     case ShapeType.Square:
                         var location4 = GetLocationPoint(_startPoint, endPoint);
-                        var sRecord = _canvas.GetRecord(currentPenId, ShapeType.Square) as DrawRectCanvasRecord;
-                        if (sRecord == null)
+                        var squareRecord = _canvas.GetRecord(currentPenId, ShapeType.Square) as DrawRectCanvasRecord;
+                        if (squareRecord == null)
                         {
                             return;
                         }
-                        sRecord.Draw(location4.Item1, location4.Item2);
+                        squareRecord.Draw(location4.Item1, location4.Item2);
                         break;
                     case ShapeType.Trapezoid:
                         var location5 = GetLocationPoint(_startPoint, endPoint);
-                        var tyRecord = _canvas.GetRecord(currentPenId, ShapeType.Trapezoid) as DrawTrapezoidCanvasRecord;
-                        if (tyRecord == null)
+                        var trapezoidRecord = _canvas.GetRecord(currentPenId, ShapeType.Trapezoid) as DrawTrapezoidCanvasRecord;
+                        if (trapezoidRecord == null)
                         {
                             return;
                         }
-                        tyRecord.Draw(location5.Item1, location5.Item2);
+                        trapezoidRecord.Draw(location5.Item1, location5.Item2);
                         break;
                     case ShapeType.Parallelogram:
                         var location6 = GetLocationPoint(_startPoint, endPoint);
-                        var pRecord = _canvas.GetRecord(currentPenId, ShapeType.Parallelogram) as DrawParallelogramCanvasRecord;
-                        if (pRecord == null)
+                        var parallelogramRecord = _canvas.GetRecord(currentPenId, ShapeType.Parallelogram) as DrawParallelogramCanvasRecord;
+                        if (parallelogramRecord == null)
                         {
                             return;
                         }
-                        pRecord.Draw(location6.Item1, location6.Item2);
+                        parallelogramRecord.Draw(location6.Item1, location6.Item2);
                         break;
                     case ShapeType.Curve:
                         var curveRecord = _canvas.GetRecord(currentPenId, ShapeType.Curve) as DrawCurveCanvasRecord;
